@@ -1,0 +1,85 @@
+/*
+ * Signs bytes with SHA256withRSA, using the first private key in a PKCS#12 store that is read from
+ * a file path or from in-memory bytes. One password unlocks both the store and the key. A failure
+ * that maps to a Java exception is printed and gives null.
+ */
+using System;
+
+using java.io;
+using java.security;
+using java.security.cert;
+using java.security.spec;
+using java.lang;
+using java.util;
+
+
+
+
+
+
+public class Signer : java.lang.Object
+{
+
+	public virtual byte[] createSignature(byte[] barr, string str1, string str2)
+	{
+		 byte[] signArray = null;
+		try 
+		{  
+             KeyStore keystore = KeyStore.getInstance("PKCS12");
+             keystore.load(new java.io.FileInputStream(str1), str2.ToCharArray());
+             java.util.Enumeration iter = keystore.aliases(); 
+             // Only the first alias is used. An empty store makes nextElement throw, so the method
+             // returns null.
+             string alias = (string)iter.nextElement(); 
+             PrivateKey pk = (PrivateKey) keystore.getKey(alias, str2.ToCharArray()); 
+             Signature signature = Signature.getInstance("SHA256withRSA");  
+             signature.initSign(pk);
+             signature.update(barr, 0, barr.Length);
+             signArray = signature.sign(); 
+		}
+		catch (System.Exception e)
+		{
+			// Java exceptions are printed and swallowed, so signArray stays null. A Throwable that
+			// is not an Exception, such as an Error, is rethrown.
+			java.lang.Throwable t = ikvm.runtime.Util.mapException(e);
+			if (!(t is java.lang.Exception))
+			{
+				throw;
+			}
+			t.printStackTrace();
+		}
+		return signArray;
+	}
+
+	 public virtual byte[] createSignature1(byte[] barr1, byte[] barr2, string str)
+	   { 
+		 byte[] signArray = null; 
+		 try 
+		 {  
+               // The store bytes in barr2 are read in memory. barr1 holds the data to sign.
+               ByteArrayInputStream bai = new ByteArrayInputStream(barr2); 
+               KeyStore keystore = KeyStore.getInstance("PKCS12");
+               keystore.load(bai, str.ToCharArray());
+               java.util.Enumeration iter = keystore.aliases();
+               string alias = (string)iter.nextElement();
+               PrivateKey pk = (PrivateKey) keystore.getKey(alias, str.ToCharArray());
+               Signature signature = Signature.getInstance("SHA256withRSA");
+               signature.initSign(pk);
+
+                signature.update(barr1, 0, barr1.Length);
+                signArray = signature.sign();
+		  }
+         catch (System.Exception e) 
+		 {
+              java.lang.Throwable t = ikvm.runtime.Util.mapException(e);
+              if (!(t is java.lang.Exception))
+              {
+                  throw;
+              }
+              t.printStackTrace();
+         } 
+         return signArray; 
+  } 
+	 
+	 
+}
