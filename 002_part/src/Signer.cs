@@ -7,8 +7,6 @@ using System;
 
 using java.io;
 using java.security;
-using java.security.cert;
-using java.security.spec;
 using java.lang;
 using java.util;
 

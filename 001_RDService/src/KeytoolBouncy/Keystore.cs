@@ -15,7 +15,6 @@ using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
 
-using Signer;
 using System;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -271,7 +270,7 @@ namespace KeytoolBouncy
 
                 var bouncyCert =
                     new X509Certificate2(DotNetUtilities.ToX509Certificate(newCert));
-                bouncyCert.PrivateKey = rsaProvider;
+                bouncyCert = bouncyCert.CopyWithPrivateKey(rsaProvider);
 
                 var bouncyCertByte = bouncyCert.Export(X509ContentType.Pfx, storepass);
                 System.IO.File.WriteAllBytes(keystorename, bouncyCertByte);
@@ -354,7 +353,7 @@ namespace KeytoolBouncy
 
                 var bouncyCert =
                     new X509Certificate2(DotNetUtilities.ToX509Certificate(newCert));
-                bouncyCert.PrivateKey = rsaProvider;
+                bouncyCert = bouncyCert.CopyWithPrivateKey(rsaProvider);
 
                 var bouncyCertByte = bouncyCert.Export(X509ContentType.Pfx, storepass);
 

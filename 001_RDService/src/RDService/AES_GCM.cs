@@ -59,7 +59,7 @@ namespace RDService
 
         public String getCurrentISOTimeInUTF8()
         {
-            return System.DateTime.Now.ToString("yyyy-MM-dd'T'hh:mm:ss");
+            return System.DateTime.Now.ToString("yyyy-MM-dd'T'HH:mm:ss");
         }
         public byte[] generateIv(String ts)
         {

@@ -13,7 +13,7 @@ namespace UIDAILib.Proto
     public class BioRecord : IExtensible
     {
         private byte[] _content;
-        private Position _posh;
+        private BiometricPosition _posh;
         private BioType _type;
         private string _bs;
         private IExtension extensionObject;
@@ -41,7 +41,7 @@ namespace UIDAILib.Proto
         }
 
         [ProtoMember(2, IsRequired=true, Name="posh", DataFormat=DataFormat.TwosComplement)]
-        public Position HandPosition
+        public BiometricPosition HandPosition
         {
             get
             {

@@ -14,7 +14,7 @@ namespace UIDAILib.Proto
         private byte[] _content;
         private int _na;
         private int _nfiq;
-        private FingerPosition _pos;
+        private BiometricPosition _pos;
         private IExtension extensionObject;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)
@@ -66,11 +66,11 @@ namespace UIDAILib.Proto
         }
 
         /// <summary>
-        /// The enum travels as its numeric value, so the numbers behind FingerPosition, not its
+        /// The enum travels as its numeric value, so the numbers behind BiometricPosition, not its
         /// names, are the contract with peers.
         /// </summary>
         [ProtoMember(3, IsRequired=true, Name="pos", DataFormat=DataFormat.TwosComplement)]
-        public FingerPosition Position
+        public BiometricPosition Position
         {
             get
             {

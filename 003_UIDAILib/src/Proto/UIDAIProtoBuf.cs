@@ -107,7 +107,7 @@ namespace UIDAILib.Proto
         private string _lav = "";
         private int _lmv = 0;
         private int _mv = 0;
-        private ProtoMatchingStrategy _ms = ProtoMatchingStrategy.E;
+        private matchingStrategy _ms = matchingStrategy.E;
 
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name = @"av", DataFormat = global::ProtoBuf.DataFormat.Default)]
         [global::System.ComponentModel.DefaultValue(@"")]
@@ -143,7 +143,7 @@ namespace UIDAILib.Proto
         /// </summary>
         [global::ProtoBuf.ProtoMemberAttribute(1, IsRequired = false, Name = @"ms", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
         [global::System.ComponentModel.DefaultValue(1)]
-        public UIDAILib.Proto.ProtoMatchingStrategy ms
+        public global::matchingStrategy ms
         {
             get { return _ms; }
             set { _ms = value; }
@@ -199,7 +199,7 @@ namespace UIDAILib.Proto
         private string _house = "";
         private string _lm = "";
         private string _loc = "";
-        private ProtoMatchingStrategy _ms = ProtoMatchingStrategy.E;
+        private matchingStrategy _ms = matchingStrategy.E;
         private string _pc = "";
         private string _po = "";
         private string _state = "";
@@ -258,7 +258,7 @@ namespace UIDAILib.Proto
         /// </summary>
         [ProtoMember(1, IsRequired = false, Name = @"ms", DataFormat = DataFormat.TwosComplement)]
         [DefaultValue(1)]
-        public ProtoMatchingStrategy ms
+        public matchingStrategy ms
         {
             get { return this._ms; }
             set { this._ms = value; }
@@ -341,5 +341,15 @@ namespace UIDAILib.Proto
         IIR = 2,
         [ProtoEnum(Name = @"FID", Value = 3)]
         FID = 3
+    }
+
+    /// <summary>
+    /// Language codes as in UIDAI's list; Demo.Language starts at Assamese, code 1.
+    /// </summary>
+    [ProtoContract(Name = @"LangCode")]
+    public enum LangCode
+    {
+        [ProtoEnum(Name = @"Assamese", Value = 1)]
+        Assamese = 1
     }
 }
