@@ -142,6 +142,7 @@ namespace RDService.Tests
                     Assert.Equal(1980, pid.demo.PersonalInfo.DateOfBirthValue.year);
                     Assert.Equal("Pune", pid.demo.PersonalAddress.vtc);
                     Assert.Equal(80, pid.demo.FuzzyMatch.mv);
+                    Assert.Equal(UIDAILib.Proto.ProtoMatchingStrategy.P, pid.demo.FuzzyMatch.ms);
                 }
             }
         }

@@ -96,9 +96,9 @@ namespace RDService.Tests
                     PersonalInfo = new PersonalInfoProto
                     {
                         name = "Asha Rao", gender = PersonalInfoProto.Gender.Male, DobType = PersonalInfoProto.Dobt.Declared,
-                        Age = 46, DateOfBirthValue = new DateOfBirth { year = 1980, month = 5 }
+                        Age = 46, DateOfBirthValue = new DateOfBirth { year = 1980, month = 5 }, MatchStrategy = ProtoMatchingStrategy.P
                     },
-                    PersonalAddress = new ProtoAddress { vtc = "Pune", country = "India", ms = matchingStrategy.F },
+                    PersonalAddress = new ProtoAddress { vtc = "Pune", country = "India", ms = ProtoMatchingStrategy.P },
                     FuzzyMatch = new ProtoFingerMatch { av = "Asha Rao Pune", mv = 70 }
                 },
                 pv = new PinVerificationProto { Otp = "123456" }
@@ -115,7 +115,8 @@ namespace RDService.Tests
             Assert.Equal(5, back.demo.PersonalInfo.DateOfBirthValue.month);
             Assert.Equal(0, back.demo.PersonalInfo.DateOfBirthValue.day);
             Assert.Equal(LangCode.Assamese, back.demo.Language);
-            Assert.Equal(matchingStrategy.F, back.demo.PersonalAddress.ms);
+            Assert.Equal(ProtoMatchingStrategy.P, back.demo.PersonalInfo.MatchStrategy);
+            Assert.Equal(ProtoMatchingStrategy.P, back.demo.PersonalAddress.ms);
             Assert.Equal("India", back.demo.PersonalAddress.country);
             Assert.Equal(70, back.demo.FuzzyMatch.mv);
             Assert.Equal("123456", back.pv.Otp);

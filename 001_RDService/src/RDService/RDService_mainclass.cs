@@ -364,7 +364,7 @@ namespace RDService
                 {
                     pid.demo.PersonalInfo = new PersonalInfoProto
                     {
-                        MatchStrategy = Code(glob.pims, matchingStrategy.E), MatchValue = Number(glob.pimv), name = glob.piname, lname = glob.pilname,
+                        MatchStrategy = Code(glob.pims, ProtoMatchingStrategy.E), MatchValue = Number(glob.pimv), name = glob.piname, lname = glob.pilname,
                         LastModifiedValue = Number(glob.pilmv), gender = Code(glob.pigender, PersonalInfoProto.Gender.Female),
                         DobType = Code(glob.pidobt, PersonalInfoProto.Dobt.Verified), Age = Number(glob.piage), phone = glob.piphone, email = glob.piemail
                     };
@@ -377,13 +377,13 @@ namespace RDService
                 if (glob.demopatagavailable == "true")
                     pid.demo.PersonalAddress = new ProtoAddress
                     {
-                        ms = Code(glob.pams, matchingStrategy.E), co = glob.paco, house = glob.pahouse, street = glob.pastreet, lm = glob.palm, loc = glob.paloc,
+                        ms = Code(glob.pams, ProtoMatchingStrategy.E), co = glob.paco, house = glob.pahouse, street = glob.pastreet, lm = glob.palm, loc = glob.paloc,
                         vtc = glob.pavtc, subdist = glob.pasubdist, dist = glob.padist, state = glob.pastate, pc = glob.papc, po = glob.papo, country = glob.pacountry
                     };
                 if (glob.demopfatagavailable == "true")
                     pid.demo.FuzzyMatch = new ProtoFingerMatch
                     {
-                        ms = Code(glob.pfams, matchingStrategy.E), mv = Number(glob.pfamv), av = glob.pfaav, lav = glob.pfalav, lmv = Number(glob.pfalmv)
+                        ms = Code(glob.pfams, ProtoMatchingStrategy.E), mv = Number(glob.pfamv), av = glob.pfaav, lav = glob.pfalav, lmv = Number(glob.pfalmv)
                     };
             }
             if (glob.otp != "")

@@ -31,10 +31,10 @@ namespace UIDAILib.Proto
         private int _lmv;
         private int _mv;
         /// <summary>
-        /// MatchStrategy starts at matchingStrategy.E. Because of DefaultValue(1),
+        /// MatchStrategy starts at ProtoMatchingStrategy.E. Because of DefaultValue(1),
         /// protobuf-net skips the field whenever it holds the value 1.
         /// </summary>
-        private matchingStrategy _ms = matchingStrategy.E;
+        private ProtoMatchingStrategy _ms = ProtoMatchingStrategy.E;
         private Dobt _dobt = Dobt.Verified;
         private Gender _gender = Gender.Female;
         private IExtension extensionObject;
@@ -149,7 +149,7 @@ namespace UIDAILib.Proto
         }
 
         [ProtoMember(1, IsRequired=false, Name="ms", DataFormat=DataFormat.TwosComplement), DefaultValue(1)]
-        public matchingStrategy MatchStrategy
+        public ProtoMatchingStrategy MatchStrategy
         {
             get
             {

@@ -107,7 +107,7 @@ namespace UIDAILib.Proto
         private string _lav = "";
         private int _lmv = 0;
         private int _mv = 0;
-        private matchingStrategy _ms = matchingStrategy.E;
+        private ProtoMatchingStrategy _ms = ProtoMatchingStrategy.E;
 
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name = @"av", DataFormat = global::ProtoBuf.DataFormat.Default)]
         [global::System.ComponentModel.DefaultValue(@"")]
@@ -143,7 +143,7 @@ namespace UIDAILib.Proto
         /// </summary>
         [global::ProtoBuf.ProtoMemberAttribute(1, IsRequired = false, Name = @"ms", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
         [global::System.ComponentModel.DefaultValue(1)]
-        public global::matchingStrategy ms
+        public UIDAILib.Proto.ProtoMatchingStrategy ms
         {
             get { return _ms; }
             set { _ms = value; }
@@ -199,7 +199,7 @@ namespace UIDAILib.Proto
         private string _house = "";
         private string _lm = "";
         private string _loc = "";
-        private matchingStrategy _ms = matchingStrategy.E;
+        private ProtoMatchingStrategy _ms = ProtoMatchingStrategy.E;
         private string _pc = "";
         private string _po = "";
         private string _state = "";
@@ -258,7 +258,7 @@ namespace UIDAILib.Proto
         /// </summary>
         [ProtoMember(1, IsRequired = false, Name = @"ms", DataFormat = DataFormat.TwosComplement)]
         [DefaultValue(1)]
-        public matchingStrategy ms
+        public ProtoMatchingStrategy ms
         {
             get { return this._ms; }
             set { this._ms = value; }
@@ -351,5 +351,19 @@ namespace UIDAILib.Proto
     {
         [ProtoEnum(Name = @"Assamese", Value = 1)]
         Assamese = 1
+    }
+
+    /// <summary>
+    /// Matching strategy of the Proto demographic blocks: E, P and F travel as 1, 2 and 3.
+    /// </summary>
+    [ProtoContract(Name = @"ProtoMatchingStrategy")]
+    public enum ProtoMatchingStrategy
+    {
+        [ProtoEnum(Name = @"E", Value = 1)]
+        E = 1,
+        [ProtoEnum(Name = @"P", Value = 2)]
+        P = 2,
+        [ProtoEnum(Name = @"F", Value = 3)]
+        F = 3
     }
 }
