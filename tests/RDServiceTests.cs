@@ -40,7 +40,7 @@ namespace RDService.Tests
     [Collection("service")]
     public class RDServiceTests : IClassFixture<StartedService>
     {
-        const string DemoXml = "<Demo lang=\"06\"><Pi ms=\"E\" name=\"Asha Rao\" gender=\"F\" dob=\"1980-05-17\" dobt=\"V\" />"
+        const string DemoXml = "<Demo lang=\"06\"><Pi ms=\"E\" name=\"Asha Rao\" lname=\"आशा राव\" gender=\"F\" dob=\"1980-05-17\" dobt=\"V\" />"
             + "<Pa co=\"S/O Ravi\" vtc=\"Pune\" pc=\"411001\" /><Pfa ms=\"P\" mv=\"80\" av=\"Asha Rao Pune\" /></Demo>";
         static readonly byte[] Template = Enumerable.Range(0, 300).Select(i => (byte)(i * 7)).ToArray();
         readonly StartedService service;
@@ -124,6 +124,7 @@ namespace RDService.Tests
                 if (withDemo)
                 {
                     Assert.Equal(Gender.Female, pid.demo.pi.gender);
+                    Assert.Equal("आशा राव", pid.demo.pi.lname);
                     Assert.Equal("Pune", pid.demo.pa.vtc);
                     Assert.Equal(MatchingStrategy.Partial, pid.demo.pfa.MatchStrategy);
                 }

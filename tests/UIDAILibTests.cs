@@ -45,7 +45,7 @@ namespace RDService.Tests
                 ret = "Y", uidData = new UidData
                 {
                     uid = "999941057058", Photo = "cGhvdG8=", Address = new AddressData { VillageTownCity = "Pune" },
-                    PersonalDetails = new IdentityAttributes { name = "Asha Rao", gender = Gender.Female }, lData = new LData { name = "Asha", lang = "06" }
+                    PersonalDetails = new IdentityAttributes { name = "Asha Rao", gender = Gender.Female }, lData = new LData { name = "आशा राव", lang = "06" }
                 }
             };
             string kycText = utils.XmlDocToString(utils.XmlDocSerialize(typeof(KycRes), kyc));
@@ -54,6 +54,8 @@ namespace RDService.Tests
             Assert.Equal("Pune", kycBack.uidData.Address.VillageTownCity);
             Assert.Equal(Gender.Female, kycBack.uidData.PersonalDetails.gender);
             Assert.Equal("06", kycBack.uidData.lData.lang);
+            Assert.Equal("आशा राव", kycBack.uidData.lData.name);
+            Assert.Equal("आशा राव", ((KycRes)utils.Deserialize(typeof(KycRes), utils.XmlDocSerialize(typeof(KycRes), kyc))).uidData.lData.name);
             Assert.Equal("cGhvdG8=", kycBack.uidData.Photo);
 
             UIDAILib.Pid pid = new UIDAILib.Pid
@@ -68,13 +70,18 @@ namespace RDService.Tests
             Assert.Equal(DobType.Declared, pidBack.demo.pi.dobt);
             Assert.Equal("Pune", pidBack.demo.pa.vtc);
             Assert.Equal("123456", pidBack.PinData.Otp);
+
+            Resp resp = (Resp)utils.Deserialize(typeof(Resp), utils.Serialize(typeof(Resp), new Resp { ret = "y", status = "0" }));
+            Assert.Equal("y", resp.ret);
+            UIDAILib.Bios bios = new UIDAILib.Bios { bio = new List<Bio> { new Bio { type = "FMR", value = "YQ==" }, new Bio { type = "FMR", value = "Yg==" } } };
+            Assert.Equal(2, utils.XmlDocSerialize(typeof(UIDAILib.Bios), bios).SelectNodes("/Bios/Bio[@type='FMR']").Count);
         }
 
         [Fact]
-        public void XmlUtilsReportsBadInputEachOverloadItsOwnWay()
+        public void XmlUtilsRaisesBadInput()
         {
             Assert.Throws<Exception>(() => utils.Deserialize(typeof(Auth), "<Auth uid="));
-            Assert.Null(utils.Deserialize(typeof(Auth), utils.XmlDocSerialize(typeof(AuthRes), new AuthRes())));
+            Assert.Throws<Exception>(() => utils.Deserialize(typeof(Auth), utils.XmlDocSerialize(typeof(AuthRes), new AuthRes())));
         }
 
         static T RoundTrip<T>(T message)

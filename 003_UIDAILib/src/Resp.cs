@@ -31,7 +31,7 @@ namespace UIDAILib
 
         [System.Runtime.Serialization.DataMember(EmitDefaultValue = true)]
         [System.Xml.Serialization.XmlAttribute()]
-        private string ret;
+        public string ret;
 
         [System.Runtime.Serialization.DataMember(EmitDefaultValue = true)]
         [System.Xml.Serialization.XmlAttribute()]

@@ -5,7 +5,7 @@
  * either serializer. With XmlSerializer, fields marked XmlAttribute become attributes and object
  * or list fields become child elements. The enums map member names to the short codes used on the
  * wire through XmlEnum. XMLUtils builds a new XmlSerializer for the given type on every call, and
- * its string paths convert between text and bytes with Encoding.Default in both directions.
+ * its string paths convert between text and bytes with UTF-8 in both directions.
  */
 using System;
 using System.Collections.Generic;
@@ -81,11 +81,10 @@ namespace UIDAILib
     public class Bios
     {
         /// <summary>
-        /// XmlArray names the wrapper element Bio, and each item is written as a nested element
-        /// named after its type, also Bio, giving Bios/Bio/Bio. A null list writes no wrapper at
-        /// all.
+        /// XmlElement writes each item as a Bio element directly under Bios. A null list writes no
+        /// Bio at all.
         /// </summary>
-        [XmlArray(ElementName = "Bio")]
+        [XmlElement(ElementName = "Bio")]
         [DataMember(EmitDefaultValue = true)]
         public List<Bio> bio;
     }
@@ -368,9 +367,9 @@ namespace UIDAILib
             XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
             try
             {
-                // The string is turned into bytes with Encoding.Default and parsed from that
-                // stream, the same conversion Serialize applies in reverse.
-                strm = new MemoryStream(Encoding.Default.GetBytes(xml));
+                // The string is turned into UTF-8 bytes and parsed from that stream, the same
+                // conversion Serialize applies in reverse.
+                strm = new MemoryStream(Encoding.UTF8.GetBytes(xml));
                 objRet = (object)ser.Deserialize(strm);
                 return objRet;
             }
@@ -418,20 +417,17 @@ namespace UIDAILib
                     sw.Dispose();
                 }
                 // Removing the encoding name leaves a declaration such as <?xml version="1.0" ?>,
-                // so the reader sees no stated encoding to compare with the Encoding.Default bytes
-                // built next.
+                // so the reader takes the UTF-8 bytes built next as UTF-8, its default.
                 xml = xml.Replace("encoding=\"utf-16\"", string.Empty).Replace("encoding=\"utf-8\"", string.Empty);
 
-                strm = new MemoryStream(Encoding.Default.GetBytes(xml));
+                strm = new MemoryStream(Encoding.UTF8.GetBytes(xml));
                 objRet = (object)ser.Deserialize(strm);
 
                 return objRet;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Unlike the string overload, this overload does not raise failures. objRet is
-                // only set by the last step of the try, so any exception makes it return null.
-                return objRet;
+                throw new Exception(ex.ToString());
             }
             finally
             {
@@ -460,9 +456,9 @@ namespace UIDAILib
                 // its default xsi and xsd declarations, so the root is written without them.
                 ns.Add("", "");
                 ser.Serialize(strm, obj, ns);
-                // The stream bytes are decoded with Encoding.Default, matching the encoding
-                // Deserialize uses to turn the string back into bytes.
-                strRet =  Encoding.Default.GetString(strm.ToArray());
+                // The stream bytes are decoded as UTF-8, dropping a byte order mark, matching the
+                // encoding Deserialize uses to turn the string back into bytes.
+                strRet = new StreamReader(new MemoryStream(strm.ToArray()), Encoding.UTF8).ReadToEnd();
                 return strRet;
             }
             catch (Exception ex)
@@ -496,7 +492,7 @@ namespace UIDAILib
                 // appears only as a declaration on the root.
                 ns.Add("ns2", ns2);
                 ser.Serialize(strm, obj, ns);
-                strRet = Encoding.Default.GetString(strm.ToArray());
+                strRet = new StreamReader(new MemoryStream(strm.ToArray()), Encoding.UTF8).ReadToEnd();
                 return strRet;
             }
             catch (Exception ex)
@@ -571,11 +567,9 @@ namespace UIDAILib
                 // encoding="utf-8"; text without that attribute is returned unchanged.
                 return strXMLDocument.Replace("encoding=\"utf-16\"", "encoding=\"utf-8\"");
             }
-            catch
+            catch (Exception ex)
             {
-                // Any failure, such as a null xmlDoc throwing at GetType, yields an empty string
-                // instead of an exception.
-                return ""; 
+                throw new Exception(ex.ToString());
             }
             finally
             {
