@@ -49,6 +49,11 @@ namespace RDService.Tests
             verifier.Init(false, csr.GetPublicKey());
             verifier.BlockUpdate(data, 0, data.Length);
             Assert.True(verifier.VerifySignature(signature));
+
+            string defaultCsrStore = Temp(".p12");
+            Keystore.Generatepkcs121(keystorename: defaultCsrStore);
+            Assert.True(File.Exists(defaultCsrStore));
+            Assert.ThrowsAny<Exception>(() => Keystore.Generatepkcs121(keystorename: Path.Combine(Temp(""), "no-such-folder", "store.p12")));
         }
 
         [Fact]
@@ -90,8 +95,10 @@ namespace RDService.Tests
             Guid app = Guid.NewGuid();
             Assert.True(keystore.BindSSL(cert, app.ToString(), 44301));
             Assert.Equal("ipport=0.0.0.0:44301 certhash=" + cert.Thumbprint + " appid={" + app + "}", File.ReadAllText(bindings).Trim());
+            Assert.False(keystore.BindSSL(cert, Guid.NewGuid().ToString(), 44301));
             Assert.True(keystore.RemoveSSL(44301));
             Assert.Equal("", File.ReadAllText(bindings));
+            Assert.False(keystore.RemoveSSL(44301));
         }
 
         [Fact]

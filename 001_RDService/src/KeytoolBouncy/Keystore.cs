@@ -39,8 +39,10 @@ namespace KeytoolBouncy
         {
             X509Store store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
             store.Open(OpenFlags.ReadWrite | OpenFlags.OpenExistingOnly);
+            X509Certificate2Collection found = store.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, "CN=" + alias, true);
+            store.Close();
 
-            foreach (X509Certificate2 x509Certificate2 in store.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, "CN=" + alias, true))
+            foreach (X509Certificate2 x509Certificate2 in found)
             {
                 if (x509Certificate2.HasPrivateKey)
                 {
@@ -110,7 +112,7 @@ namespace KeytoolBouncy
 
                 // Now we have a PKCS12 file (it is stored in the file designated by fileInfo), we can
                 // open it as a windows certificate.
-                return new X509Certificate2(fileInfo.FullName, password);
+                return new X509Certificate2(fileInfo.FullName, password, X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.PersistKeySet);
             }
             finally
             {
@@ -164,7 +166,7 @@ namespace KeytoolBouncy
                 p.StartInfo.Arguments = string.Format("http add sslcert ipport=0.0.0.0:{0} certhash={1} appid={{{2}}}", port, x509Certificate.Thumbprint, appId.ToString());
                 p.Start();
                 p.WaitForExit();
-                return true;
+                return p.ExitCode == 0;
             }
             catch (Exception epp)
             {
@@ -182,7 +184,7 @@ namespace KeytoolBouncy
                 p.StartInfo.Arguments = string.Format("http delete sslcert ipport=0.0.0.0:{0}", port);
                 p.Start();
                 p.WaitForExit();
-                return true;
+                return p.ExitCode == 0;
             }
             catch (Exception epp)
             {
@@ -235,7 +237,8 @@ namespace KeytoolBouncy
                 csr = "-----BEGIN NEW CERTIFICATE REQUEST-----\r\n" + csr;
                 csr = csr + "\r\n-----END NEW CERTIFICATE REQUEST-----";
 
-                System.IO.File.WriteAllText(csrpath, csr);
+                if (csrpath != "")
+                    System.IO.File.WriteAllText(csrpath, csr);
 
                 PrivateKeyInfo info = PrivateKeyInfoFactory.CreatePrivateKeyInfo(kp.Private);
                 privateKey = Convert.ToBase64String(info.GetDerEncoded());
@@ -261,7 +264,7 @@ namespace KeytoolBouncy
                 certGen.SetSerialNumber(sn);
                 certGen.SetSubjectDN(dnx);
                 certGen.SetIssuerDN(dnx);
-                certGen.SetNotAfter(DateTime.Now.Add(new TimeSpan(28, -5, -30, 0)));
+                certGen.SetNotAfter(DateTime.Now.Add(new TimeSpan(validity, -5, -30, 0)));
                 certGen.SetNotBefore(DateTime.Now.Subtract(new TimeSpan(0, 5, 30, 0)));
                 certGen.SetSignatureAlgorithm(sigalg);
                 certGen.SetPublicKey(kp.Public);
@@ -277,6 +280,7 @@ namespace KeytoolBouncy
             }
             catch
             {
+                throw;
             }
 
         }
@@ -344,7 +348,7 @@ namespace KeytoolBouncy
                 certGen.SetSerialNumber(sn);
                 certGen.SetSubjectDN(dnx);
                 certGen.SetIssuerDN(dnx);
-                certGen.SetNotAfter(DateTime.Now.Add(new TimeSpan(28, -5, -30, 0)));
+                certGen.SetNotAfter(DateTime.Now.Add(new TimeSpan(validity, -5, -30, 0)));
                 certGen.SetNotBefore(DateTime.Now.Subtract(new TimeSpan(0, 5, 30, 0)));
                 certGen.SetSignatureAlgorithm(sigalg);
                 certGen.SetPublicKey(kp.Public);

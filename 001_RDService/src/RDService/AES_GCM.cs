@@ -175,14 +175,15 @@ namespace RDService
 
             byte[] encData = encryptDecryptUsingSessionKey(false, sessionKey, iv, aad, encThumb);
             byte[] encSrHash = encryptDecryptUsingSessionKey(false, sessionKey, iv, aad, encSrcHash);
-                validateHash(encSrHash, encData);
+                if (!validateHash(encSrHash, encData))
+                    throw new System.Security.Cryptography.CryptographicException("Hash of the decrypted data does not match");
             return encData;
         }
         private bool validateHash(byte[] srcHash, byte[] plainTextWithTS)
         {
                 byte[] newHash = generateHash(plainTextWithTS);
-            String s1 = System.Text.Encoding.UTF8.GetString(srcHash);
-            String s2 = System.Text.Encoding.UTF8.GetString(newHash);
+            String s1 = byteArrayToHexString(srcHash);
+            String s2 = byteArrayToHexString(newHash);
                 if (s1.Equals(s2))
                     return true;
                 else

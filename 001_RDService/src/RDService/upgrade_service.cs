@@ -130,6 +130,11 @@ namespace RDService
         private static void downloader_DownloadFileCompleted(
             object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                RenbeVexRDService.loger.WriteLog("Latest Version of RDService Download Failed : " + e.Error);
+                return;
+            }
             RenbeVexRDService.loger.WriteLog("Latest Version of RDService Downlod Completed!!");
             string[] Params = (string[])e.UserState;
             string SetupPath = Params[1];           
