@@ -135,6 +135,12 @@ namespace java.io
     public class InputStream : java.lang.Object
     {
         internal byte[] bytes;
+
+        /// <summary>The bytes were read whole when the stream was made; closing lets them go.</summary>
+        public void close()
+        {
+            bytes = null;
+        }
     }
 
     public class ByteArrayInputStream : InputStream

@@ -24,7 +24,15 @@ public class Signer : java.lang.Object
 		try 
 		{  
              KeyStore keystore = KeyStore.getInstance("PKCS12");
-             keystore.load(new java.io.FileInputStream(str1), str2.ToCharArray());
+             java.io.FileInputStream fis = new java.io.FileInputStream(str1);
+             try
+             {
+                 keystore.load(fis, str2.ToCharArray());
+             }
+             finally
+             {
+                 fis.close();
+             }
              java.util.Enumeration iter = keystore.aliases(); 
              // Only the first alias is used. An empty store makes nextElement throw, so the method
              // returns null.
