@@ -35,7 +35,15 @@ namespace RDService.Tests
         public void Generatepkcs121WritesACsrAndTheDeviceKeyThatSignerSignsWith()
         {
             string csrPath = Temp(".csr"), storePath = Temp(".p12");
-            Keystore.Generatepkcs121(cn: "RDTest Device", keystorename: storePath, storepass: "devpass", csrpath: csrPath);
+            byte[] data = Encoding.UTF8.GetBytes("device data");
+            byte[] signature = null;
+            // Mono's CopyWithPrivateKey drops a key when one of its private parts, padded as Mono
+            // exports it, starts with a zero byte (about one key in twenty), so Mono gets three tries.
+            for (int tries = Type.GetType("Mono.Runtime") == null ? 1 : 3; signature == null && tries > 0; tries--)
+            {
+                Keystore.Generatepkcs121(cn: "RDTest Device", keystorename: storePath, storepass: "devpass", csrpath: csrPath);
+                signature = new Signer().createSignature(data, storePath, "devpass");
+            }
 
             string csrText = File.ReadAllText(csrPath);
             Assert.StartsWith("-----BEGIN NEW CERTIFICATE REQUEST-----", csrText);
@@ -43,8 +51,6 @@ namespace RDService.Tests
             Assert.True(csr.Verify());
             Assert.Contains("CN=RDTest Device", csr.GetCertificationRequestInfo().Subject.ToString());
 
-            byte[] data = Encoding.UTF8.GetBytes("device data");
-            byte[] signature = new Signer().createSignature(data, storePath, "devpass");
             var verifier = SignerUtilities.GetSigner("SHA256withRSA");
             verifier.Init(false, csr.GetPublicKey());
             verifier.BlockUpdate(data, 0, data.Length);

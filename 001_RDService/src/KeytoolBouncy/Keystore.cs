@@ -248,12 +248,12 @@ namespace KeytoolBouncy
                 var rsaParams = new RSAParameters();
                 RsaPrivateCrtKeyParameters privateKeyParams = (RsaPrivateCrtKeyParameters)kp.Private;
                 rsaParams.Modulus = privateKeyParams.Modulus.ToByteArrayUnsigned();
-                rsaParams.P = privateKeyParams.P.ToByteArrayUnsigned();
-                rsaParams.Q = privateKeyParams.Q.ToByteArrayUnsigned();
-                rsaParams.DP = privateKeyParams.DP.ToByteArrayUnsigned();
-                rsaParams.DQ = privateKeyParams.DQ.ToByteArrayUnsigned();
-                rsaParams.InverseQ = privateKeyParams.QInv.ToByteArrayUnsigned();
-                rsaParams.D = ((RsaPrivateCrtKeyParameters)kp.Private).Exponent.ToByteArrayUnsigned();
+                rsaParams.P = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.P);
+                rsaParams.Q = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.Q);
+                rsaParams.DP = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.DP);
+                rsaParams.DQ = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.DQ);
+                rsaParams.InverseQ = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.QInv);
+                rsaParams.D = BigIntegers.AsUnsignedByteArray(rsaParams.Modulus.Length, ((RsaPrivateCrtKeyParameters)kp.Private).Exponent);
                 rsaParams.Exponent = privateKeyParams.PublicExponent.ToByteArrayUnsigned();
 
                 RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider(new CspParameters() { KeyContainerName = alias });
@@ -332,12 +332,12 @@ namespace KeytoolBouncy
                 var rsaParams = new RSAParameters();
                 RsaPrivateCrtKeyParameters privateKeyParams = (RsaPrivateCrtKeyParameters)kp.Private;
                 rsaParams.Modulus = privateKeyParams.Modulus.ToByteArrayUnsigned();
-                rsaParams.P = privateKeyParams.P.ToByteArrayUnsigned();
-                rsaParams.Q = privateKeyParams.Q.ToByteArrayUnsigned();
-                rsaParams.DP = privateKeyParams.DP.ToByteArrayUnsigned();
-                rsaParams.DQ = privateKeyParams.DQ.ToByteArrayUnsigned();
-                rsaParams.InverseQ = privateKeyParams.QInv.ToByteArrayUnsigned();
-                rsaParams.D = ((RsaPrivateCrtKeyParameters)kp.Private).Exponent.ToByteArrayUnsigned();
+                rsaParams.P = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.P);
+                rsaParams.Q = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.Q);
+                rsaParams.DP = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.DP);
+                rsaParams.DQ = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.DQ);
+                rsaParams.InverseQ = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.QInv);
+                rsaParams.D = BigIntegers.AsUnsignedByteArray(rsaParams.Modulus.Length, ((RsaPrivateCrtKeyParameters)kp.Private).Exponent);
                 rsaParams.Exponent = privateKeyParams.PublicExponent.ToByteArrayUnsigned();
 
                 RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider(new CspParameters() { KeyContainerName = alias });
