@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Xml;
 using ProtoBuf;
 using UIDAILib;
 using UIDAILib.Proto;
@@ -48,14 +49,15 @@ namespace RDService.Tests
                     PersonalDetails = new IdentityAttributes { name = "Asha Rao", gender = Gender.Female }, lData = new LData { name = "आशा राव", lang = "06" }
                 }
             };
-            string kycText = utils.XmlDocToString(utils.XmlDocSerialize(typeof(KycRes), kyc));
+            XmlDocument kycDoc = utils.XmlDocSerialize(typeof(KycRes), kyc);
+            string kycText = utils.XmlDocToString(kycDoc);
             Assert.Contains("encoding=\"utf-8\"", kycText);
             KycRes kycBack = (KycRes)utils.Deserialize(typeof(KycRes), kycText);
             Assert.Equal("Pune", kycBack.uidData.Address.VillageTownCity);
             Assert.Equal(Gender.Female, kycBack.uidData.PersonalDetails.gender);
             Assert.Equal("06", kycBack.uidData.lData.lang);
             Assert.Equal("आशा राव", kycBack.uidData.lData.name);
-            Assert.Equal("आशा राव", ((KycRes)utils.Deserialize(typeof(KycRes), utils.XmlDocSerialize(typeof(KycRes), kyc))).uidData.lData.name);
+            Assert.Equal("आशा राव", ((KycRes)utils.Deserialize(typeof(KycRes), kycDoc)).uidData.lData.name);
             Assert.Equal("cGhvdG8=", kycBack.uidData.Photo);
 
             UIDAILib.Pid pid = new UIDAILib.Pid
