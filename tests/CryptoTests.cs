@@ -1,5 +1,5 @@
 /*
- * 002_part's Signer and 001_RDService's AES_GCM.
+ * Signer and RDService's AES_GCM.
  */
 using System;
 using System.Globalization;

@@ -1,5 +1,5 @@
 /*
- * 003_UIDAILib: XMLUtils on the message classes, the Proto classes through protobuf-net, and
+ * UIDAILib: XMLUtils on the message classes, the Proto classes through protobuf-net, and
  * clsGeneralUtil.ParseEnum.
  */
 using System;
