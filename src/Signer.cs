@@ -18,16 +18,16 @@ using java.util;
 public class Signer : java.lang.Object
 {
 
-	public virtual byte[] createSignature(byte[] barr, string str1, string str2)
+	public virtual byte[] createSignature(byte[] data, string keystorePath, string password)
 	{
 		 byte[] signArray = null;
 		try 
 		{  
              KeyStore keystore = KeyStore.getInstance("PKCS12");
-             java.io.FileInputStream fis = new java.io.FileInputStream(str1);
+             java.io.FileInputStream fis = new java.io.FileInputStream(keystorePath);
              try
              {
-                 keystore.load(fis, str2.ToCharArray());
+                 keystore.load(fis, password.ToCharArray());
              }
              finally
              {
@@ -37,10 +37,10 @@ public class Signer : java.lang.Object
              // Only the first alias is used. An empty store makes nextElement throw, so the method
              // returns null.
              string alias = (string)iter.nextElement(); 
-             PrivateKey pk = (PrivateKey) keystore.getKey(alias, str2.ToCharArray()); 
+             PrivateKey pk = (PrivateKey) keystore.getKey(alias, password.ToCharArray()); 
              Signature signature = Signature.getInstance("SHA256withRSA");  
              signature.initSign(pk);
-             signature.update(barr, 0, barr.Length);
+             signature.update(data, 0, data.Length);
              signArray = signature.sign(); 
 		}
 		catch (System.Exception e)
@@ -57,22 +57,22 @@ public class Signer : java.lang.Object
 		return signArray;
 	}
 
-	 public virtual byte[] createSignature1(byte[] barr1, byte[] barr2, string str)
+	 public virtual byte[] createSignature1(byte[] data, byte[] keystoreBytes, string password)
 	   { 
 		 byte[] signArray = null; 
 		 try 
 		 {  
-               // The store bytes in barr2 are read in memory. barr1 holds the data to sign.
-               ByteArrayInputStream bai = new ByteArrayInputStream(barr2); 
+               // The store is read from keystoreBytes in memory.
+               ByteArrayInputStream bai = new ByteArrayInputStream(keystoreBytes); 
                KeyStore keystore = KeyStore.getInstance("PKCS12");
-               keystore.load(bai, str.ToCharArray());
+               keystore.load(bai, password.ToCharArray());
                java.util.Enumeration iter = keystore.aliases();
                string alias = (string)iter.nextElement();
-               PrivateKey pk = (PrivateKey) keystore.getKey(alias, str.ToCharArray());
+               PrivateKey pk = (PrivateKey) keystore.getKey(alias, password.ToCharArray());
                Signature signature = Signature.getInstance("SHA256withRSA");
                signature.initSign(pk);
 
-                signature.update(barr1, 0, barr1.Length);
+                signature.update(data, 0, data.Length);
                 signArray = signature.sign();
 		  }
          catch (System.Exception e) 
