@@ -84,7 +84,7 @@ namespace KeytoolBouncy
 
             // Set this cert to be usable for server authentication
             certGen.AddExtension(X509Extensions.ExtendedKeyUsage.Id, false,
-                new ExtendedKeyUsage(new ArrayList { new DerObjectIdentifier("1.3.6.1.5.5.7.3.1") }));
+                new ExtendedKeyUsage(new ArrayList { KeyPurposeID.IdKPServerAuth }));
 
             var newCert = certGen.Generate(kp.Private);
 
@@ -253,7 +253,7 @@ namespace KeytoolBouncy
                 rsaParams.DP = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.DP);
                 rsaParams.DQ = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.DQ);
                 rsaParams.InverseQ = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.QInv);
-                rsaParams.D = BigIntegers.AsUnsignedByteArray(rsaParams.Modulus.Length, ((RsaPrivateCrtKeyParameters)kp.Private).Exponent);
+                rsaParams.D = BigIntegers.AsUnsignedByteArray(rsaParams.Modulus.Length, privateKeyParams.Exponent);
                 rsaParams.Exponent = privateKeyParams.PublicExponent.ToByteArrayUnsigned();
 
                 RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider(new CspParameters() { KeyContainerName = alias });
@@ -337,7 +337,7 @@ namespace KeytoolBouncy
                 rsaParams.DP = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.DP);
                 rsaParams.DQ = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.DQ);
                 rsaParams.InverseQ = BigIntegers.AsUnsignedByteArray((rsaParams.Modulus.Length + 1) / 2, privateKeyParams.QInv);
-                rsaParams.D = BigIntegers.AsUnsignedByteArray(rsaParams.Modulus.Length, ((RsaPrivateCrtKeyParameters)kp.Private).Exponent);
+                rsaParams.D = BigIntegers.AsUnsignedByteArray(rsaParams.Modulus.Length, privateKeyParams.Exponent);
                 rsaParams.Exponent = privateKeyParams.PublicExponent.ToByteArrayUnsigned();
 
                 RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider(new CspParameters() { KeyContainerName = alias });

@@ -370,7 +370,7 @@ namespace UIDAILib
                 // The string is turned into UTF-8 bytes and parsed from that stream, the same
                 // conversion Serialize applies in reverse.
                 strm = new MemoryStream(Encoding.UTF8.GetBytes(xml));
-                objRet = (object)ser.Deserialize(strm);
+                objRet = ser.Deserialize(strm);
                 return objRet;
             }
             catch (Exception ex)
@@ -421,7 +421,7 @@ namespace UIDAILib
                 xml = xml.Replace("encoding=\"utf-16\"", string.Empty).Replace("encoding=\"utf-8\"", string.Empty);
 
                 strm = new MemoryStream(Encoding.UTF8.GetBytes(xml));
-                objRet = (object)ser.Deserialize(strm);
+                objRet = ser.Deserialize(strm);
 
                 return objRet;
             }

@@ -45,7 +45,7 @@ namespace UIDAILib.Proto
         /// With DefaultValue(null), a null sub-message is simply not written. Tags 2, 3 and 4 carry
         /// pi, pa and pfa.
         /// </summary>
-        [DefaultValue((string) null), ProtoMember(3, IsRequired=false, Name="pa", DataFormat=DataFormat.Default)]
+        [DefaultValue(null), ProtoMember(3, IsRequired=false, Name="pa", DataFormat=DataFormat.Default)]
         public ProtoAddress PersonalAddress
         {
             get
@@ -58,7 +58,7 @@ namespace UIDAILib.Proto
             }
         }
 
-        [ProtoMember(4, IsRequired=false, Name="pfa", DataFormat=DataFormat.Default), DefaultValue((string) null)]
+        [ProtoMember(4, IsRequired=false, Name="pfa", DataFormat=DataFormat.Default), DefaultValue(null)]
         public ProtoFingerMatch FuzzyMatch
         {
             get
@@ -71,7 +71,7 @@ namespace UIDAILib.Proto
             }
         }
 
-        [ProtoMember(2, IsRequired=false, Name="pi", DataFormat=DataFormat.Default), DefaultValue((string) null)]
+        [ProtoMember(2, IsRequired=false, Name="pi", DataFormat=DataFormat.Default), DefaultValue(null)]
         public PersonalInfoProto PersonalInfo
         {
             get

@@ -61,7 +61,7 @@ namespace UIDAILib.Proto
             }
         }
 
-        [DefaultValue((string) null), ProtoMember(7, IsRequired=false, Name="dob", DataFormat=DataFormat.Default)]
+        [DefaultValue(null), ProtoMember(7, IsRequired=false, Name="dob", DataFormat=DataFormat.Default)]
         public DateOfBirth DateOfBirthValue
         {
             get
