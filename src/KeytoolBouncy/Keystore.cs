@@ -375,14 +375,14 @@ namespace KeytoolBouncy
         {
             try
             {
-                String postUrl = Application.StartupPath.ToString() + "\\NitgenClientService_Log";
+                String logFolder = Application.StartupPath.ToString() + "\\NitgenClientService_Log";
                 string log_filenames = PathSeparator + DateTime.Now.ToString("yyyyMMddHH") + ".txt";
-                if (!System.IO.Directory.Exists(postUrl))
+                if (!System.IO.Directory.Exists(logFolder))
                 {
-                    System.IO.Directory.CreateDirectory(postUrl);
+                    System.IO.Directory.CreateDirectory(logFolder);
                 }
 
-                System.IO.File.AppendAllText(postUrl + log_filenames, Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "\t" + log);
+                System.IO.File.AppendAllText(logFolder + log_filenames, Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "\t" + log);
 
 
             }
